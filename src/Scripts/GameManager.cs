@@ -32,6 +32,7 @@ public class GameManager : MonoBehaviour
     {
         currentMask = maskTypes.None;
         gameOverEvent += GridManager.Instance.resetGrid;
+        fadeEvent += CanvasManager.Instance.DoFade;
     }
 
     // Update is called once per frame
