@@ -152,8 +152,16 @@ public static class Play
         foreach ((GameObject piece, char glyph) in Scenes.pieces.Where(piece => piece.piece != null))
         {
             Vector3Int cell = GridManager.Instance.getCellPosFromGridObject(piece);
-            char shownGlyph = piece.transform.Cast<Transform>().Where(child => child.gameObject.activeSelf && "^v<>".Contains(child.gameObject.name)).Select(child => child.gameObject.name[0]).FirstOrDefault(glyph);
-            map[Scenes.level1.Length - 1 - cell.y][cell.x] = shownGlyph;
+            char drawn = glyph;
+            // a guard is drawn as the arrow of its next step
+            foreach (Transform child in piece.transform)
+            {
+                if (child.gameObject.activeSelf && "^v<>".Contains(child.gameObject.name))
+                {
+                    drawn = child.gameObject.name[0];
+                }
+            }
+            map[Scenes.level1.Length - 1 - cell.y][cell.x] = drawn;
         }
         return text + "\n" + string.Join("\n", map.Select(row => new string(row)));
     }
