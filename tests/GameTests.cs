@@ -60,6 +60,14 @@ public class GameTests
         Play.Turn();
         Assert.Equal("Level1", Scene());
         Assert.False(Child(CanvasManager.Instance.gameObject, "title").activeSelf);
+
+        // A second key before the load still loads Level1, and only it.
+        Engine.NewGame(Scenes.buildOrder);
+        Engine.Frame(1 / 60f, "x");
+        Engine.Frame(1 / 60f, "y");
+        Play.Turn();
+        Play.Turn();
+        Assert.Equal("Level1", Scene());
     }
 
     [Fact]

@@ -9,6 +9,7 @@ public class CanvasManager : MonoBehaviour
     [SerializeField] GameObject titleImage;
     [SerializeField] GameObject endImage;
     [SerializeField] Animator fadeAnimator;
+    bool loadingNext;
 
     void Awake()
     {
@@ -29,8 +30,9 @@ public class CanvasManager : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        if (SceneManager.GetActiveScene().name == "TitleScreen" && PlayerInputManager.Instance.anykeyClicked)
+        if (SceneManager.GetActiveScene().name == "TitleScreen" && PlayerInputManager.Instance.anykeyClicked && !loadingNext)
         {
+            loadingNext = true;
             DoFade();
             StartCoroutine(nextLevelWait());
         }
@@ -56,5 +58,6 @@ public class CanvasManager : MonoBehaviour
         yield return new WaitForSeconds(0.5f);
 
         SceneManager.LoadScene(SceneManager.GetActiveScene().buildIndex + 1);
+        loadingNext = false;
     }
 }
