@@ -193,6 +193,10 @@ public class GameTests
         Play.Turn("d");
         Assert.Equal(start, Cell('P'));
         Assert.Equal(GameManager.maskTypes.None, GameManager.Instance.currentMask);
+
+        // A guard that steps onto the player's cell sees the player.
+        ToLevel1("s s d d d d d space space d d w");
+        Assert.Equal(start, Cell('P'));
     }
 
     [Fact]

@@ -135,7 +135,7 @@ public class NPCScript : MonoBehaviour
 
                 GameObject checkedObject = gridManager.getGridObjectByCellPos(positionToCheck);
 
-                if (checkedObject != null && checkedObject.CompareTag("Player") && enemyType != GameManager.Instance.currentMask)
+                if (checkedObject != null && gridManager.getCellPosFromGridObject(playerScript.gameObject) == positionToCheck && enemyType != GameManager.Instance.currentMask)
                 {
                     playerSightingEvent?.Invoke();
                 }
