@@ -11,7 +11,7 @@ public class NPCScript : MonoBehaviour
     Vector3 targetPos;
     private GridManager gridManager;
     [SerializeField] int sightRange;
-    Vector3Int currenctCellPos;
+    Vector3Int currentCellPos;
     [SerializeField] GameManager.maskTypes enemyType;
     public System.Action playerSightingEvent;
     [SerializeField] Vector3Int currentPos;
@@ -47,7 +47,7 @@ public class NPCScript : MonoBehaviour
 
         playerSightingEvent += GameManager.Instance.gameOver;
 
-        currenctCellPos = gridManager.getCellPosFromGridObject(this.gameObject);
+        currentCellPos = gridManager.getCellPosFromGridObject(this.gameObject);
 
         Arrows();
     }
@@ -93,7 +93,7 @@ public class NPCScript : MonoBehaviour
 
         gridManager.setGridObjectPos(this.gameObject, path[pathProgress]);
         targetPos = gridManager.getGridObjectWorldPos(this.gameObject);
-        currenctCellPos = gridManager.getCellPosFromGridObject(this.gameObject);
+        currentCellPos = gridManager.getCellPosFromGridObject(this.gameObject);
 
         CheckForPlayer();
 
@@ -131,7 +131,7 @@ public class NPCScript : MonoBehaviour
         {
             for (int y = -sightRange; y <= sightRange; y++)
             {
-                Vector3Int positionToCheck = currenctCellPos + new Vector3Int(x, y);
+                Vector3Int positionToCheck = currentCellPos + new Vector3Int(x, y);
 
                 GameObject checkedObject = gridManager.getGridObjectByCellPos(positionToCheck);
 
@@ -237,19 +237,19 @@ public class NPCScript : MonoBehaviour
             pathUp = pathProgress + 1;
         }
 
-        if ((path[pathUp] == currenctCellPos + new Vector3Int(-1, 0)))
+        if ((path[pathUp] == currentCellPos + new Vector3Int(-1, 0)))
         {
             leftArrow.SetActive(true);
         }
-        if ((path[pathUp] == currenctCellPos + new Vector3Int(1, 0)))
+        if ((path[pathUp] == currentCellPos + new Vector3Int(1, 0)))
         {
             rightArrow.SetActive(true);
         }
-        if ((path[pathUp] == currenctCellPos + new Vector3Int(0, 1)))
+        if ((path[pathUp] == currentCellPos + new Vector3Int(0, 1)))
         {
             upArrow.SetActive(true);
         }
-        if ((path[pathUp] == currenctCellPos + new Vector3Int(0, -1)))
+        if ((path[pathUp] == currentCellPos + new Vector3Int(0, -1)))
         {
             downArrow.SetActive(true);
         }
