@@ -67,8 +67,7 @@ public class NPCScript : MonoBehaviour
 
     float randomLookTime()
     {
-        float rando = Random.Range(2,8);
-        return rando;
+        return Random.Range(2,8);
     }
 
     void Step()
