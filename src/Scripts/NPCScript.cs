@@ -225,30 +225,30 @@ public class NPCScript : MonoBehaviour
         leftArrow.SetActive(false);
         rightArrow.SetActive(false);
 
-        int pathUp;
+        int nextPathIndex;
 
         if (pathProgress == path.Count - 1)
         {
-            pathUp = 0;
+            nextPathIndex = 0;
         }
         else
         {
-            pathUp = pathProgress + 1;
+            nextPathIndex = pathProgress + 1;
         }
 
-        if ((path[pathUp] == currentCellPos + new Vector3Int(-1, 0)))
+        if ((path[nextPathIndex] == currentCellPos + new Vector3Int(-1, 0)))
         {
             leftArrow.SetActive(true);
         }
-        if ((path[pathUp] == currentCellPos + new Vector3Int(1, 0)))
+        if ((path[nextPathIndex] == currentCellPos + new Vector3Int(1, 0)))
         {
             rightArrow.SetActive(true);
         }
-        if ((path[pathUp] == currentCellPos + new Vector3Int(0, 1)))
+        if ((path[nextPathIndex] == currentCellPos + new Vector3Int(0, 1)))
         {
             upArrow.SetActive(true);
         }
-        if ((path[pathUp] == currentCellPos + new Vector3Int(0, -1)))
+        if ((path[nextPathIndex] == currentCellPos + new Vector3Int(0, -1)))
         {
             downArrow.SetActive(true);
         }
