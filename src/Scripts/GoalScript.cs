@@ -20,7 +20,7 @@ public class GoalScript : MonoBehaviour
 
         playerScript.playerMoveEvent += checkForPlayerCollision;
         levelFinishEvent += gameManager.levelFinish;
-        GameManager.Instance.gameOverEvent += getGameOver;
+        GameManager.Instance.gameOverEvent += setGameOver;
     }
 
     public void checkForPlayerCollision()
@@ -40,7 +40,7 @@ public class GoalScript : MonoBehaviour
     {
         playerScript.playerMoveEvent -= checkForPlayerCollision;
     }
-    void getGameOver()
+    void setGameOver()
     {
         gameOver = true;
     }

@@ -41,7 +41,7 @@ public class NPCScript : MonoBehaviour
 
         gridManager = GridManager.Instance;
 
-        GameManager.Instance.gameOverEvent += getGameOver;
+        GameManager.Instance.gameOverEvent += setGameOver;
 
         GeneratePath();
 
@@ -213,7 +213,7 @@ public class NPCScript : MonoBehaviour
         playerSightingEvent -= GameManager.Instance.gameOver;
     }
 
-    public void getGameOver()
+    public void setGameOver()
     {
         gameOver = true;
     }
